@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.IO;
+
+public class ReadWriteFile 
+{
+    public const string defaultExtention = ".sk";
+
+  
+    public static void Save<T>(T data, string fileName)
+    {
+
+        try
+        {
+            BinaryFormatter ber = new BinaryFormatter();
+            FileStream file = File.Create(Application.persistentDataPath + "/" + fileName + defaultExtention);
+            ber.Serialize(file, data);
+            file.Close();
+        }
+        catch (System.Exception e)
+        {
+            Debug.Log("Luu loi! " + e.Message);
+
+        }
+    }
+        
+    
+    public static T Read<T>(string fileName)
+    {
+        if (File.Exists(Application.persistentDataPath + "/" + fileName + defaultExtention))
+        {
+            T info;
+            BinaryFormatter ber = new BinaryFormatter();
+            FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + defaultExtention, FileMode.Open);
+            info = (T)ber.Deserialize(file);
+            file.Close();
+            return info;
+        }
+        else
+        {
+
+            return (T)System.Convert.ChangeType(null, typeof(T));
+        }
+       
+    }
+    
+}
