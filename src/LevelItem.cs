@@ -9,7 +9,7 @@ public class LevelItem : MonoBehaviour, IPointerClickHandler
     public Image ImgStar;
     public Text TxtLevel;
 
-    public void Init(int level, Sprite bgSprite, Sprite starSprite, bool showLevel = true)
+    public void Init(int level, Sprite bgSprite, Sprite starSprite = null, bool showLevel = true)
     {
         Level = level;
         ImgStar.gameObject.SetActive(starSprite != null);

@@ -403,7 +403,10 @@ public class ManagerAds : AdsBase {
             Instance.ShowFull();
     }
 
-    public static void ShowVideoAds() { }
+    public static void ShowVideoAds() {
+        if (Instance != null)
+            Instance.ShowVideo();
+    }
 
     public override void ShowBanner() {
         IsShowBanner = true;

@@ -91,6 +91,6 @@ public class PageManager : MonoBehaviour
 
     public void ButtonRemoveAdsClick()
     {
-        
+        IAPPlugin.Instance.BuyBroduct("remove_ads");
     }
 }

@@ -224,7 +224,7 @@ public class Player : MonoBehaviour
             }
             if (Input.GetKeyDown(KeyCode.L))
             {
-                MapController.Instance.CreateMap();
+                ManagerController.Instance.StartCoroutine(MapController.Instance.CreateMap());
             }
         }
         if (Input.GetKeyDown(KeyCode.Space))
@@ -465,6 +465,11 @@ public class Player : MonoBehaviour
                     break;
                 case "Finish":
                     FinishMap();
+                    break;
+                case "Coin":
+                    ManagerController.Instance.AddCoin(1);
+                    SoundController.Instance.PlaySoundEffect(SoundController.Instance.Coin);
+                    hit.collider.gameObject.Recycle();
                     break;
                 case "CheckPoint":
                     if (!HitCheckPoint)
@@ -856,6 +861,19 @@ public class Player : MonoBehaviour
             SoundController.Instance.PlayBackgroundMusic(SoundController.Instance.GameBgClip);
             SetEnterPipeState("spawn");
         }
+    }
+
+    // BonusLevel is the bonus pipe area ("enter" or "exit") the player stands in.
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.name == "enter" || other.name == "exit")
+            BonusLevel = other.gameObject;
+    }
+
+    private void OnTriggerExit2D(Collider2D other)
+    {
+        if (other.gameObject == BonusLevel)
+            BonusLevel = null;
     }
 
     public void SetEnterPipeState(string type)

@@ -22,8 +22,8 @@ public class ShopItem : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        // Skill items are paid with coins here; every other type goes to the store purchase below.
-        if (_itemType == ShopItemType.Skill)
+        // Coin items are paid with coins here; every other type goes to the store purchase below.
+        if (_itemType == ShopItemType.Coin)
         {
             // A 1 stored under the product id marks an owned power-up not yet used, so a second
             // one is refused.
