@@ -345,16 +345,6 @@ namespace DG.Tweening
                 TweenManager.LerpVector3);
         }
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
-        {
-            return TweenManager.Add(target, () => target.position.x, v =>
-            {
-                Vector3 p = target.position;
-                p.x = v;
-                target.position = p;
-            }, endValue, duration, TweenManager.LerpFloat);
-        }
-
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             return TweenManager.Add(target, () => target.position.y, v =>

@@ -11,12 +11,5 @@ namespace GoogleMobileAds.Api
 // Declared outside GoogleMobileAds.Api because the scripts name it without that namespace.
 public class BannerSize
 {
-    public static readonly BannerSize SmartBanner = new BannerSize("SmartBanner");
-
-    public string Name { get; private set; }
-
-    private BannerSize(string name)
-    {
-        Name = name;
-    }
+    public static readonly BannerSize SmartBanner = new BannerSize();
 }

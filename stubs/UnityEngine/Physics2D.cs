@@ -35,26 +35,6 @@ namespace UnityEngine
             }
             return Array.IndexOf(names, layerName);
         }
-
-        public static string LayerToName(int layer)
-        {
-            string[] names = Engine.LayerNames;
-            return names != null && layer >= 0 && layer < names.Length ? names[layer] ?? "" : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer >= 0)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
-        }
     }
 
     public struct RaycastHit2D

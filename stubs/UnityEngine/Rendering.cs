@@ -178,7 +178,6 @@ namespace UnityEngine
     {
         private Material _material;
 
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
 
         /// <summary>This renderer's own material, made on first use (copied if it was shared).</summary>
