@@ -58,11 +58,6 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        internal Object CloneAsset()
-        {
-            return (Object)MemberwiseClone();
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Instantiate(original, null);
@@ -564,9 +559,9 @@ namespace UnityEngine
             {
                 return mapped;
             }
-            if (value is Object obj)
+            if (value is Object)
             {
-                return obj is Material ? obj.CloneAsset() : value;
+                return value;
             }
             if (value is Array array)
             {
