@@ -25,6 +25,7 @@ public static class Host
         {
             Engine.Frame();
         }
+        Engine.Frame();
     }
 
     static float Number(string text)

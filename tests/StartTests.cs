@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    private static string Served
+    {
+        get { return File.ReadAllText(Path.Combine(Application.dataPath, "AdsSDK", "Resources", "ApiData.xml")).Replace("placeholder", "served"); }
+    }
+
+    // Answers /api with the given settings; every other path (the more-game images) is 404.
+    private static HttpListener Serve(string xml)
+    {
+        var server = new HttpListener();
+        server.Prefixes.Add("http://127.0.0.1:47811/");
+        server.Start();
+        Task.Run(() =>
+        {
+            while (true)
+            {
+                HttpListenerContext c;
+                try
+                {
+                    c = server.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                c.Response.StatusCode = c.Request.Url.AbsolutePath == "/api" ? 200 : 404;
+                if (c.Response.StatusCode == 200)
+                {
+                    byte[] body = Encoding.UTF8.GetBytes(xml);
+                    c.Response.OutputStream.Write(body, 0, body.Length);
+                }
+                c.Response.Close();
+            }
+        });
+        return server;
+    }
+
+    [Fact]
+    public void LoadingReadsTheBundledSettingsAndOpensTheHomePage()
+    {
+        Assert.True(Logged("API load failed!"));
+        foreach (string name in new[] { "AppInfor", "AdsInfor", "MoreGame" })
+        {
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, name + ".xml")));
+        }
+        Assert.Equal("placeholder-app-name", ManagerAds.Instance.AppInfor.name);
+        Assert.Equal(2, ManagerAds.Instance.Mores.Count);
+        Assert.Equal("Main", Scenes.Current);
+        Assert.Equal(PageManager.Instance.HomePage, PageManager.Instance.CurPage);
+
+        // Restart, keeping hold of the loading page to read its bar once Main has opened.
+        Engine.Reset();
+        APILoadPage page = null;
+        ManagerAds.OnLoadingSceneChangeValue = v => page = page ?? UnityEngine.Object.FindObjectsOfType<APILoadPage>()[0];
+        Host.Start(false);
+        Assert.Equal("Main", Scenes.Current);
+        Assert.Equal(1f, page.Progess.fillAmount);
+    }
+
+    [Fact]
+    public void SettingsComeFromTheApiServer()
+    {
+        using (Serve(Served))
+        {
+            Run("menu DeleteAllPlayerPref");
+            Start();
+        }
+        Assert.True(Logged("API load thanh cong!"));
+        Assert.Equal("served-app-name", ManagerAds.Instance.AppInfor.name);
+        Assert.Contains("served-app-name", File.ReadAllText(FileController.GetPath("AppInfor")));
+        Assert.Contains("served-banner-id", File.ReadAllText(FileController.GetPath("AdsInfor")));
+        Assert.Equal(2, ManagerAds.Instance.Mores.Count);
+    }
+
+    [Fact]
+    public void SettingsAreKeptUnderTwoWholeDaysThenFetchedAgain()
+    {
+        using (Serve(Served))
+        {
+            PlayerPrefs.SetString("DateTimeAffer", DateTime.Now.AddDays(-1.9).ToString());
+            Start();
+            Assert.Equal("placeholder-app-name", ManagerAds.Instance.AppInfor.name);
+            PlayerPrefs.SetString("DateTimeAffer", DateTime.Now.AddDays(-2.1).ToString());
+            Start();
+        }
+        Assert.Equal("served-app-name", ManagerAds.Instance.AppInfor.name);
+        Assert.True(DateTime.Now - Convert.ToDateTime(PlayerPrefs.GetString("DateTimeAffer")) < TimeSpan.FromMinutes(1));
+    }
+
+    [Fact]
+    public void FewerThanTwoMoreGamesTurnThePanelOff()
+    {
+        string xml = Served;
+        int second = xml.LastIndexOf("<item>");
+        using (Serve(xml.Remove(second, xml.IndexOf("</moregame>") - second)))
+        {
+            Run("menu DeleteAllPlayerPref");
+            Start();
+        }
+        Assert.False(ManagerAds.Instance.UseMoreGame);
+        ManagerAds.Instance.ShowMoregamne();
+        Assert.True(MoreGame.Instance == null);
+    }
+}
