@@ -92,13 +92,14 @@ public static class Scenes
 
         GameObject sound = Build.Go("SoundController", scene);
         var sources = new List<AudioSource> { sound.AddComponent<AudioSource>() };
-        Build.Set(sound.AddComponent<SoundController>(), "_backgroundSource", sound.AddComponent<AudioSource>());
-        Build.Set(sound.GetComponent<SoundController>(), "_sources", sources);
+        var soundController = sound.AddComponent<SoundController>();
+        Build.Set(soundController, "_backgroundSource", sound.AddComponent<AudioSource>());
+        Build.Set(soundController, "_sources", sources);
         foreach (System.Reflection.FieldInfo f in typeof(SoundController).GetFields())
         {
             if (f.FieldType == typeof(AudioClip))
             {
-                f.SetValue(sound.GetComponent<SoundController>(), AudioClip.Create(f.Name, 0.5f));
+                f.SetValue(soundController, AudioClip.Create(f.Name, 0.5f));
             }
         }
 

@@ -30,17 +30,7 @@ public class Monster2 : MonsterBase
         {
             CanKillPlayer = true;
         }
-        Vector2 reach = GetComponent<Collider2D>().bounds.size * 0.5f;
-        reach += new Vector2(0.05f, 0.05f);
-        if (!IsSolid(Physics2D.Raycast(transform.position, Vector2.down, reach.y, GroundMask)))
-        {
-            transform.Translate(Vector2.down * _fallSpeed * Time.deltaTime);
-        }
-        if (IsSolid(Physics2D.Raycast(transform.position, Vector2.right * _direct, reach.x, GroundMask)))
-        {
-            _direct = -_direct;
-        }
-        transform.Translate(Vector2.right * _direct * _speed * Time.deltaTime);
+        _direct = GroundSlider.Slide(transform, GroundMask, _direct, _speed, _fallSpeed);
     }
 
     public override void KillMonster()
@@ -68,10 +58,5 @@ public class Monster2 : MonsterBase
         CanKillPlayer = false;
         _kickTime = 0;
         _direct = transform.position.x < Player.Instance.transform.position.x ? -1 : 1;
-    }
-
-    private bool IsSolid(RaycastHit2D hit)
-    {
-        return hit.collider != null && !hit.collider.isTrigger;
     }
 }

@@ -28,22 +28,6 @@ public class Mushroom : ItemBase
     {
         if (!_isMoving)
             return;
-        // Rays start at the centre and reach just past the collider's edge.
-        Vector2 reach = GetComponent<Collider2D>().bounds.size * 0.5f;
-        reach += new Vector2(0.05f, 0.05f);
-        if (!IsSolid(Physics2D.Raycast(transform.position, Vector2.down, reach.y, GroundMask)))
-        {
-            transform.Translate(Vector2.down * _fallSpeed * Time.deltaTime);
-        }
-        if (IsSolid(Physics2D.Raycast(transform.position, Vector2.right * _direct, reach.x, GroundMask)))
-        {
-            _direct = -_direct;
-        }
-        transform.Translate(Vector2.right * _direct * _speed * Time.deltaTime);
-    }
-
-    private bool IsSolid(RaycastHit2D hit)
-    {
-        return hit.collider != null && !hit.collider.isTrigger;
+        _direct = GroundSlider.Slide(transform, GroundMask, _direct, _speed, _fallSpeed);
     }
 }
