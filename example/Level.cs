@@ -95,6 +95,7 @@ public static class Level
         map.Turtle = MonsterPrefab<Monster2>("Turtle", prefabs, 0.6f);
         map.Turtle.GetComponent<Monster2>().GroundMask = Mask(Platforms);
         map.Boss1 = MonsterPrefab<Boss>("Boss1", prefabs, 1.2f);
+        map.Boss2 = MonsterPrefab<Boss>("Boss2", prefabs, 1.2f);
 
         map.BonusBlock = BlockPrefab<BonusBlock>("BonusBlock", prefabs);
         map.HiddenBlock = BlockPrefab<HiddenBlock>("HiddenBlock", prefabs);

@@ -6,15 +6,15 @@ public class LevelFlowTests : GameTest
 {
     private static GamePage Game => PageManager.Instance.GamePage;
 
-    // Runs into level 1's flag from just left of its foot and waits for the complete popup.
-    private void Finish(bool jump)
+    // Runs into a flag (level 1's by default) from just left of its foot and waits for the complete popup.
+    private void Finish(bool jump, float flag = 32f)
     {
-        Player.Instance.transform.position = new Vector3(31.2f, -8f, 0);
+        Player.Instance.transform.position = new Vector3(flag - 0.8f, -8f, 0);
         Run("wait 0.2", jump ? "key Space 0.3" : "wait 0", "hold right 1", "wait 4");
     }
 
     [Fact]
-    public void FinishScoresByHeightAndNextPlaysLevel2()
+    public void FinishScoresByHeightAndNextPlaysLevels2And3()
     {
         Play(1);
         Finish(true);
@@ -31,6 +31,13 @@ public class LevelFlowTests : GameTest
         Assert.Equal("LEVEL 2", Game.LevelView.text);
         Assert.False(Game.PopupCompleteLevel.gameObject.activeSelf);
         Assert.True(Player.Instance.IsPlaying);
+        Finish(false, 10.24f);
+        Assert.True(Game.PopupCompleteLevel.gameObject.activeSelf);
+        Run("tap NextLevel", "wait 3");
+        Assert.Equal("LEVEL 3", Game.LevelView.text);
+        Assert.True(Player.Instance.IsPlaying);
+        Assert.Equal(0.64f, Player.Instance.transform.position.x, 2);
+        Assert.Equal(-8f, Player.Instance.transform.position.y, 2);
     }
 
     [Fact]
@@ -68,6 +75,17 @@ public class LevelFlowTests : GameTest
         Assert.False(Player.Instance.IsPlaying);
         Assert.Equal(3, PageManager.Instance.LevelPage.ListLevelInfor[9].Star);
         Assert.True(PageManager.Instance.LevelPage.ListLevelInfor[10].Open);
+        // Level 20's map carries boss "2", which the second boss prefab plays.
+        PageManager.Instance.LevelPage.OpenLevel(20);
+        Run("tap Home", "wait 1", "tap Next", "wait 1", "tap level 20", "wait 2.5");
+        Assert.Equal("LEVEL 20", Game.LevelView.text);
+        Assert.False(MapController.Instance.Destination.gameObject.activeSelf);
+        Boss boss = MapController.Instance.GetComponentInChildren<Boss>();
+        Assert.Equal("Boss2", boss.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(11.52f, boss.transform.position.x, 2);
+        Player.Instance.transform.position = new Vector3(11.52f, -6.2f, 0);
+        Run("wait 1");
+        Assert.True(Game.PopupCompleteLevel.gameObject.activeSelf);
     }
 
     [Fact]
