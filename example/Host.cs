@@ -115,6 +115,7 @@ public static class Host
             case "Install": OfflineAds.Instance.GetFull().OnButtonInstallClicked(); break;
             case "CloseAd": OfflineAds.Instance.GetFull().ButtonCloseClick(); break;
             case "Down": Player.Instance.Down(); break;
+            case "Jump": Player.Instance.Jump(); break;
             case "level":
                 pages.LevelPage.Items.Find(i => i.Level == int.Parse(arg)).OnPointerClick(new PointerEventData());
                 break;
@@ -142,7 +143,9 @@ public static class Host
         }
         else if (down)
         {
+            // The on-screen attack button shoots as it is pressed and runs faster while it is held.
             Player.Instance.ButtonAttackDown();
+            Player.Instance.Attack();
         }
         else
         {

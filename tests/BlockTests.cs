@@ -47,6 +47,12 @@ public class BlockTests : GameTest
         Run("key RightArrow 1");
         Assert.False(p.IsSmall);
         Assert.Equal(500, mc.Score);
+        // Without the flower the on-screen attack button fires nothing.
+        MonsterBase worm = MapController.Instance.GetComponentInChildren<MonsterBase>();
+        p.transform.position = new Vector3(14.5f, -8f);
+        Run("hold attack 0.2", "wait 0.3");
+        Assert.True(worm.IsLive);
+        Assert.Equal(500, mc.Score);
         Run("tap Pause", "tap Replay", "wait 3", "tap GameShop", "tap shop mushroom", "tap CloseShop", "tap Resume", "wait 0.6");
         Assert.False(p.CanAttack);
         // A big player gets the flower from the same block; the 1000 score turns into a coin.
@@ -57,11 +63,17 @@ public class BlockTests : GameTest
         Hit(6.40f);
         Assert.True(p.IsImmortal);
         Assert.Equal(500, mc.Score);
-        MonsterBase worm = MapController.Instance.GetComponentInChildren<MonsterBase>();
+        worm = MapController.Instance.GetComponentInChildren<MonsterBase>();
         p.transform.position = new Vector3(14.5f, -8f);
         Run("key LeftControl 0.1", "wait 0.5");
         Assert.False(worm.IsLive);
         Assert.Equal(600, mc.Score);
+        // The on-screen attack button shoots the turtle as it is pressed.
+        MonsterBase turtle = MapController.Instance.GetComponentInChildren<Monster2>();
+        p.transform.position = turtle.transform.position + new Vector3(-2f, -0.32f);
+        Run("hold attack 0.2", "wait 0.3");
+        Assert.False(turtle.IsLive);
+        Assert.Equal(700, mc.Score);
         Run("wait 7");
         Assert.True(p.IsImmortal);
         Run("wait 2");

@@ -37,6 +37,15 @@ public class PlayTests : GameTest
     public void ControlsRunJumpAndLandWithKeysAndOnScreenButtons()
     {
         Player p = Play(1);
+        // The on-screen jump, and a second tap in the air for the double jump.
+        Run("tap Jump", "wait 0.3");
+        Assert.False(p.IsGrounded);
+        float y = p.transform.position.y;
+        Assert.True(y > -7.5f);
+        Run("tap Jump", "wait 0.2");
+        Assert.True(p.transform.position.y > y);
+        Run("wait 2");
+        Assert.True(p.IsGrounded);
         Run("key RightArrow 0.5");
         Assert.InRange(p.transform.position.x, 3f, 3.3f);
         Run("key Space 0.3");
