@@ -650,6 +650,7 @@ public class Player : MonoBehaviour
     {
         PageManager.Instance.Control.SetActive(false);
         PageManager.Instance.LevelPage.LevelComplete(3);
+        ManagerController.Instance.StopCountDown();
         IsPlaying = false;
         RunAnimation(AnimationName.Stand);
         MapController.Instance.CamSpeedZoom.enabled = true;

@@ -73,6 +73,10 @@ public class LevelFlowTests : GameTest
         Assert.Equal(100, ManagerController.Instance.Score);
         Assert.True(Game.PopupCompleteLevel.gameObject.activeSelf);
         Assert.False(Player.Instance.IsPlaying);
+        // The clock stops with the kill.
+        string time = Game.TimeView.text;
+        Run("wait 3");
+        Assert.Equal(time, Game.TimeView.text);
         Assert.Equal(3, PageManager.Instance.LevelPage.ListLevelInfor[9].Star);
         Assert.True(PageManager.Instance.LevelPage.ListLevelInfor[10].Open);
         // Level 20's map carries boss "2", which the second boss prefab plays.
