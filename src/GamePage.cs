@@ -185,7 +185,7 @@ public class GamePage : PageBase
 
     public void ButtonNextClick()
     {
-        if (MapController.Instance.MapIndex >= 79)
+        if (MapController.Instance.MapIndex >= 80)
         {
             ButtonHomeClick();
             return;

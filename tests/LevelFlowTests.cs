@@ -14,7 +14,7 @@ public class LevelFlowTests : GameTest
     }
 
     [Fact]
-    public void FinishScoresByHeightAndNextPlaysLevels2And3()
+    public void FinishScoresByHeightAndNextPlaysLevels2And3To80()
     {
         Play(1);
         Finish(true);
@@ -38,6 +38,20 @@ public class LevelFlowTests : GameTest
         Assert.True(Player.Instance.IsPlaying);
         Assert.Equal(0.64f, Player.Instance.transform.position.x, 2);
         Assert.Equal(-8f, Player.Instance.transform.position.y, 2);
+        // Level 79, on the last level page, goes on to 80, the last level, which goes to the level page.
+        Finish(false, 10.56f);
+        PageManager.Instance.LevelPage.OpenLevel(79);
+        Run("tap Home", "wait 1", "tap Next", "wait 1", "tap Next", "wait 1", "tap Next", "wait 1", "tap Next", "wait 1");
+        Run("tap level 79", "wait 3");
+        Finish(false, 10.56f);
+        Assert.True(Game.PopupCompleteLevel.gameObject.activeSelf);
+        Run("tap NextLevel", "wait 3");
+        Assert.Equal("LEVEL 80", Game.LevelView.text);
+        Player.Instance.transform.position = new Vector3(11.52f, -6.2f, 0);
+        Run("wait 1");
+        Assert.True(Game.PopupCompleteLevel.gameObject.activeSelf);
+        Run("tap NextLevel", "wait 1");
+        Assert.Same(PageManager.Instance.LevelPage, PageManager.Instance.CurPage);
     }
 
     [Fact]
