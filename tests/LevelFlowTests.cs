@@ -13,6 +13,13 @@ public class LevelFlowTests : GameTest
         Run("wait 0.2", jump ? "key Space 0.3" : "wait 0", "hold right 1", "wait 4");
     }
 
+    // Drops the player onto a boss level's boss: a stomp.
+    private void StompBoss()
+    {
+        Player.Instance.transform.position = new Vector3(11.52f, -6.2f, 0);
+        Run("wait 1");
+    }
+
     [Fact]
     public void FinishScoresByHeightAndNextPlaysLevels2And3To80()
     {
@@ -47,8 +54,7 @@ public class LevelFlowTests : GameTest
         Assert.True(Game.PopupCompleteLevel.gameObject.activeSelf);
         Run("tap NextLevel", "wait 3");
         Assert.Equal("LEVEL 80", Game.LevelView.text);
-        Player.Instance.transform.position = new Vector3(11.52f, -6.2f, 0);
-        Run("wait 1");
+        StompBoss();
         Assert.True(Game.PopupCompleteLevel.gameObject.activeSelf);
         Run("tap NextLevel", "wait 1");
         Assert.Same(PageManager.Instance.LevelPage, PageManager.Instance.CurPage);
@@ -81,9 +87,7 @@ public class LevelFlowTests : GameTest
         Run("tap level 10", "wait 2.5");
         Assert.False(MapController.Instance.Destination.gameObject.activeSelf);
         Assert.False(Game.PopupCompleteLevel.gameObject.activeSelf);
-        // Dropped onto the boss: a stomp.
-        Player.Instance.transform.position = new Vector3(11.52f, -6.2f, 0);
-        Run("wait 1");
+        StompBoss();
         Assert.Equal(100, ManagerController.Instance.Score);
         Assert.True(Game.PopupCompleteLevel.gameObject.activeSelf);
         Assert.False(Player.Instance.IsPlaying);
@@ -101,8 +105,7 @@ public class LevelFlowTests : GameTest
         Boss boss = MapController.Instance.GetComponentInChildren<Boss>();
         Assert.Equal("Boss2", boss.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal(11.52f, boss.transform.position.x, 2);
-        Player.Instance.transform.position = new Vector3(11.52f, -6.2f, 0);
-        Run("wait 1");
+        StompBoss();
         Assert.True(Game.PopupCompleteLevel.gameObject.activeSelf);
     }
 
