@@ -96,6 +96,8 @@ public static class Level
         map.Turtle.GetComponent<Monster2>().GroundMask = Mask(Platforms);
         map.Boss1 = MonsterPrefab<Boss>("Boss1", prefabs, 1.2f);
         map.Boss2 = MonsterPrefab<Boss>("Boss2", prefabs, 1.2f);
+        map.Boss3 = MonsterPrefab<Boss>("Boss3", prefabs, 1.2f);
+        map.Boss4 = MonsterPrefab<Boss>("Boss4", prefabs, 1.2f);
 
         map.BonusBlock = BlockPrefab<BonusBlock>("BonusBlock", prefabs);
         map.HiddenBlock = BlockPrefab<HiddenBlock>("HiddenBlock", prefabs);

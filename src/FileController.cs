@@ -9,22 +9,26 @@ public class FileController
 	{
 		XmlSerializer serializer = new XmlSerializer(typeof(T));
 		// FileMode.Create truncates any existing file, so the old settings are fully replaced.
-		Stream stream = new FileStream(GetPath(fileName), FileMode.Create);
-		serializer.Serialize(stream, t);
-		stream.Close();
+		using (Stream stream = new FileStream(GetPath(fileName), FileMode.Create))
+		{
+			serializer.Serialize(stream, t);
+			stream.Close();
+		}
 	}
 
 	public static T ReadFile<T>(string fileName)
 	{
 		if (!File.Exists(GetPath(fileName)))
 		{
-			return (T)Convert.ChangeType(null, typeof(T));
+			return default(T);
 		}
 		XmlSerializer serializer = new XmlSerializer(typeof(T));
-		Stream stream = new FileStream(GetPath(fileName), FileMode.Open);
-		T t = (T)serializer.Deserialize(stream);
-		stream.Close();
-		return t;
+		using (Stream stream = new FileStream(GetPath(fileName), FileMode.Open))
+		{
+			T t = (T)serializer.Deserialize(stream);
+			stream.Close();
+			return t;
+		}
 	}
 
 	/// <summary>

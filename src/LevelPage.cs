@@ -117,7 +117,7 @@ public class LevelPage : PageBase
         int i = 0;
         foreach (var item in Items)
         {
-            item.DOKill();
+            item.transform.DOKill();
             item.transform.localScale = Vector3.zero;
             // Staggered by 0.02s per slot, so the 16th slot starts at 0.3s. Unscaled, so it plays
             // while paused.

@@ -201,7 +201,8 @@ public class ManagerAds : AdsBase {
 
 
     /// <summary>
-    /// Any download error falls back to the bundled ApiData. Init runs either way.
+    /// Any download error, or an answer that is not a full ApiData document, falls back to the
+    /// bundled ApiData. Init runs either way.
     /// </summary>
     IEnumerator LoadDataAdsFromServer() {
         UrlAPI = GetAPILink();
@@ -212,7 +213,12 @@ public class ManagerAds : AdsBase {
 
         if (client.error == null) {
             print("API load thanh cong!");
-            LoadXML(client.text);
+            try {
+                LoadXML(client.text);
+            } catch (Exception) {
+                print("API load failed!");
+                LoadXML(FileController.ReadFromResource(ApiDataKey));
+            }
         } else {
             print("API load failed!");
             LoadXML(FileController.ReadFromResource(ApiDataKey));
@@ -367,7 +373,8 @@ public class ManagerAds : AdsBase {
 
         yield return client;
 
-        FileController.SaveImageToResources(moreName, client.texture);
+        if (client.error == null)
+            FileController.SaveImageToResources(moreName, client.texture);
     }
 
     #endregion

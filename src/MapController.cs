@@ -440,9 +440,9 @@ public class MapController : MonoBehaviour {
 					_tile = this.Boss2.Spawn();
 				}
 				else if (boss == "3") {
-					_tile = this.Boss1.Spawn();
+					_tile = this.Boss3.Spawn();
 				} else if (boss == "4") {
-					_tile = this.Boss2.Spawn();
+					_tile = this.Boss4.Spawn();
 				} else  {
 					_tile = this.Boss2.Spawn();
 				}
@@ -760,8 +760,8 @@ public class MapController : MonoBehaviour {
 			float p_W = (float) Convert.ToDouble(o ["width"].Value) * 0.01f;
             float p_H = (float) Convert.ToDouble(o ["height"].Value) * 0.01f;
 			_box = _tile.GetComponent<BoxCollider2D>();
-			_position.x = p_X * 0.01f - _tileSize * 0.5f + _box.size.x * 0.5f;
-			_position.y = - p_Y * 0.01f + _tileSize * 0.5f - _box.size.y * 0.5f;
+			_position.x = p_X * 0.01f - _tileSize * 0.5f + p_W * 0.5f;
+			_position.y = - p_Y * 0.01f + _tileSize * 0.5f - p_H * 0.5f;
 			// Areas narrower or lower than 0.32 units are widened to 0.32 and aligned on that axis
 			// without the box-centring term.
 			if (p_W < 0.32f) {

@@ -14,6 +14,7 @@ public class MessageController : MonoBehaviour
             {
                 GameObject canvas = new GameObject();
                 canvas.AddComponent<Canvas>();
+                _instance = canvas.AddComponent<MessageController>();
             }
             return _instance;
         }

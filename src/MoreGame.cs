@@ -15,7 +15,7 @@ public class MoreGame : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-        // Only the first two items are hidden here, and ShowMoreGame fills exactly two, so
+        // Only the first two items are hidden here, and ShowMoreGame fills up to two, so
         // Moregames needs at least two entries.
         for (int i = 0; i < 2; i++)
         {
@@ -47,9 +47,10 @@ public class MoreGame : MonoBehaviour
         }
         else
         {
-            // On a download error the saved copy is used, then saved again.
+            // On a download error the saved copy, if there is one, is used, then saved again.
             Textures[index] = FileController.ReadImageFromReources(moreName);
-            FileController.SaveImageToResources(moreName, Textures[index]);
+            if (Textures[index] != null)
+                FileController.SaveImageToResources(moreName, Textures[index]);
         }
     }
 
@@ -66,9 +67,9 @@ public class MoreGame : MonoBehaviour
         {
             // Zero marks an unused slot and one marks a slot already picked this call.
             int[] index = new int[ManagerAds.Instance.Mores.Count];
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < 2 && i < index.Length; i++)
             {
-                int j = 0;
+                int j = Random.Range(0, index.Length);
                 while (index[j] != 0) j = Random.Range(0, index.Length);
                 index[j] = 1;
                 Instance.Moregames[i].Init(ManagerAds.Instance.Mores[j]);

@@ -51,8 +51,9 @@ public class MoreGameItem : Image, IPointerClickHandler
         this.transform.DOKill();
         // Textures is indexed by Infor.Index, so Index must match the game's position in the list
         // given to LoadMoreGame.
+        // A slot still null (icon not loaded yet, or none saved) leaves the item without a picture.
         Texture2D texture = MoreGame.Instance.Textures[Infor.Index];
-        sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
+        sprite = texture == null ? null : Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
         color = new Color(0, 0, 0, 0);
         transform.localScale = Vector3.one;
         // Animation start

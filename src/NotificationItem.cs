@@ -23,6 +23,7 @@ public class NotificationItem : MonoBehaviour
     public void Show(string message)
     {
         gameObject.SetActive(true);
+        Rect.DOKill();
         transform.localScale = Vector3.one;
         // The start y is the banner's own height, and the hide tween returns it there.
         Rect.anchoredPosition = new Vector2(Rect.anchoredPosition.x, Rect.sizeDelta.y);

@@ -1202,6 +1202,7 @@ public class Player : MonoBehaviour
         if (_protectCoroutine != null)
         {
             ManagerController.Instance.StopCoroutine(_protectCoroutine);
+            IsProtecting = false;
         }
 
         if (_starCoroutine != null)

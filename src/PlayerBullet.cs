@@ -23,6 +23,7 @@ public class PlayerBullet : MonoBehaviour
         {
             _hit.collider.GetComponent<MonsterBase>().KillMonster2();
             DestroyBullet();
+            return;
         }
         // Ở dưới.
         _hit = Physics2D.Raycast(transform.position, Vector2.down, _collider.bounds.size.y * 0.55f, _groundMask);

@@ -13,9 +13,11 @@ public class ReadWriteFile
         try
         {
             BinaryFormatter ber = new BinaryFormatter();
-            FileStream file = File.Create(Application.persistentDataPath + "/" + fileName + defaultExtention);
-            ber.Serialize(file, data);
-            file.Close();
+            using (FileStream file = File.Create(Application.persistentDataPath + "/" + fileName + defaultExtention))
+            {
+                ber.Serialize(file, data);
+                file.Close();
+            }
         }
         catch (System.Exception e)
         {
@@ -31,15 +33,17 @@ public class ReadWriteFile
         {
             T info;
             BinaryFormatter ber = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + defaultExtention, FileMode.Open);
-            info = (T)ber.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + defaultExtention, FileMode.Open))
+            {
+                info = (T)ber.Deserialize(file);
+                file.Close();
+            }
             return info;
         }
         else
         {
 
-            return (T)System.Convert.ChangeType(null, typeof(T));
+            return default(T);
         }
        
     }

@@ -78,6 +78,14 @@ public class BlockTests : GameTest
         Assert.True(p.IsImmortal);
         Run("wait 2");
         Assert.False(p.IsImmortal);
+        // A bullet that hits a monster beside a wall bursts once.
+        Run("tap Pause", "tap Replay", "wait 3");
+        worm = MapController.Instance.GetComponentInChildren<MonsterBase>();
+        worm.transform.position = new Vector3(22.4f, -7.7f);
+        MapController.Instance.CreatePlayerBullet(new Vector3(22.15f, -7.7f), true);
+        Run("wait 0.05");
+        Assert.False(worm.IsLive);
+        Assert.Single(MapController.Instance.Others.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("BulletExplosion"));
     }
 
     private void Hit(float x)

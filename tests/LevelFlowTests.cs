@@ -107,6 +107,10 @@ public class LevelFlowTests : GameTest
         Assert.Equal(11.52f, boss.transform.position.x, 2);
         StompBoss();
         Assert.True(Game.PopupCompleteLevel.gameObject.activeSelf);
+        // Level 30's boss "3" is the third boss prefab.
+        PageManager.Instance.LevelPage.OpenLevel(30);
+        Run("tap Home", "wait 1", "tap level 30", "wait 2.5");
+        Assert.Equal("Boss3", MapController.Instance.GetComponentInChildren<Boss>().GetComponent<SpriteRenderer>().sprite.name);
     }
 
     [Fact]

@@ -42,7 +42,7 @@ public class MonsterTests : GameTest
     [Fact]
     public void StarAndProtectionAbsorbHitsButTimeOutStillKills()
     {
-        PlayerPrefs.SetInt("Coin", 40);
+        PlayerPrefs.SetInt("Coin", 60);
         Player p = Play(1);
         ManagerController mc = ManagerController.Instance;
         Buy("mushroom", "star");
@@ -68,6 +68,10 @@ public class MonsterTests : GameTest
         Run("wait 0.5");
         Assert.True(p.IsProtecting);
         Assert.True(p.IsLive);
+        // A star eaten during protection ends the protection with it.
+        Buy("star");
+        Run("wait 10.5");
+        Assert.False(p.IsImmortal || p.IsProtecting);
         mc.CoundDownTime = 1;
         Run("wait 1.1");
         Assert.False(p.IsLive);

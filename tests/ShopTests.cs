@@ -20,8 +20,10 @@ public class ShopTests : GameTest
         Run("tap LevelShop", "wait 1", "tap shop mushroom");
         Assert.Equal(15, PlayerPrefs.GetInt("Coin"));
         Assert.Equal(1, PlayerPrefs.GetInt("mushroom"));
-        Run("tap shop mushroom");
+        // A message shown as the last one starts to hide gets its own full second.
+        Run("wait 1", "tap shop mushroom", "wait 0.7");
         Assert.Equal("You have one Mushroom", Note());
+        Assert.True(Object.FindObjectsOfType<NotificationManager>()[0].transform.GetChild(0).gameObject.activeSelf);
         Run("tap shop star");
         Assert.Equal("Not enough coin!", Note());
         Assert.Equal(15, ManagerController.Instance.Coin);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -69,7 +70,9 @@ public class StartTests : GameTest
     [Fact]
     public void SettingsComeFromTheApiServer()
     {
-        using (Serve(Served))
+        // A third game, whose icon is neither served nor bundled.
+        string third = "<item><name>Game 3</name><link>http://127.0.0.1:47811/moregame/3</link><images>http://127.0.0.1:47811/moregame/3.png</images></item>";
+        using (Serve(Served.Replace("</moregame>", third + "</moregame>")))
         {
             Run("menu DeleteAllPlayerPref");
             Start();
@@ -78,7 +81,23 @@ public class StartTests : GameTest
         Assert.Equal("served-app-name", ManagerAds.Instance.AppInfor.name);
         Assert.Contains("served-app-name", File.ReadAllText(FileController.GetPath("AppInfor")));
         Assert.Contains("served-banner-id", File.ReadAllText(FileController.GetPath("AdsInfor")));
-        Assert.Equal(2, ManagerAds.Instance.Mores.Count);
+        Assert.Equal(3, ManagerAds.Instance.Mores.Count);
+        // The panel picks its first game at random too, and shows one without an icon.
+        var first = new HashSet<int>();
+        for (int i = 0; i < 30; i++)
+        {
+            ManagerAds.Instance.ShowMoregamne();
+            first.Add(MoreGame.Instance.Moregames[0].Infor.Index);
+        }
+        Assert.True(first.Count > 1);
+
+        // An answer that is not the settings document falls back to the bundled one.
+        using (Serve("<html>Service unavailable</html>"))
+        {
+            Run("menu DeleteAllPlayerPref");
+            Start();
+        }
+        Assert.Equal("placeholder-app-name", ManagerAds.Instance.AppInfor.name);
     }
 
     [Fact]
@@ -109,5 +128,9 @@ public class StartTests : GameTest
         Assert.False(ManagerAds.Instance.UseMoreGame);
         ManagerAds.Instance.ShowMoregamne();
         Assert.True(MoreGame.Instance == null);
+        // A restart brings the panel back with the saved list, which is empty, so it shows nothing.
+        Start();
+        ManagerAds.Instance.ShowMoregamne();
+        Assert.DoesNotContain(MoreGame.Instance.Moregames, m => m.enabled);
     }
 }
