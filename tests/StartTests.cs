@@ -1,6 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
@@ -82,14 +82,14 @@ public class StartTests : GameTest
         Assert.Contains("served-app-name", File.ReadAllText(FileController.GetPath("AppInfor")));
         Assert.Contains("served-banner-id", File.ReadAllText(FileController.GetPath("AdsInfor")));
         Assert.Equal(3, ManagerAds.Instance.Mores.Count);
-        // The panel picks its first game at random too, and shows one without an icon.
-        var first = new HashSet<int>();
-        for (int i = 0; i < 30; i++)
+        // The panel shows that game without a picture.
+        MoreGameItem shown = null;
+        for (int i = 0; i < 30 && shown == null; i++)
         {
             ManagerAds.Instance.ShowMoregamne();
-            first.Add(MoreGame.Instance.Moregames[0].Infor.Index);
+            shown = MoreGame.Instance.Moregames.FirstOrDefault(m => m.Infor.Index == 2);
         }
-        Assert.True(first.Count > 1);
+        Assert.Null(shown.sprite);
 
         // An answer that is not the settings document falls back to the bundled one.
         using (Serve("<html>Service unavailable</html>"))
