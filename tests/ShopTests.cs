@@ -5,9 +5,14 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
+    private static Transform Banner()
+    {
+        return Object.FindObjectsOfType<NotificationManager>()[0].transform.GetChild(0);
+    }
+
     private static string Note()
     {
-        return Object.FindObjectsOfType<NotificationManager>()[0].transform.GetChild(0).GetChild(0).GetComponent<Text>().text;
+        return Banner().GetChild(0).GetComponent<Text>().text;
     }
 
     [Fact]
@@ -23,7 +28,7 @@ public class ShopTests : GameTest
         // A message shown as the last one starts to hide gets its own full second.
         Run("wait 1", "tap shop mushroom", "wait 0.7");
         Assert.Equal("You have one Mushroom", Note());
-        Assert.True(Object.FindObjectsOfType<NotificationManager>()[0].transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(Banner().gameObject.activeSelf);
         Run("tap shop star");
         Assert.Equal("Not enough coin!", Note());
         Assert.Equal(15, ManagerController.Instance.Coin);

@@ -45,6 +45,16 @@ public class StartTests : GameTest
         return server;
     }
 
+    // Clears the saved data and settings, then starts with the given answer served.
+    private void StartAfterClearing(string xml)
+    {
+        using (Serve(xml))
+        {
+            Run("menu DeleteAllPlayerPref");
+            Start();
+        }
+    }
+
     [Fact]
     public void LoadingReadsTheBundledSettingsAndOpensTheHomePage()
     {
@@ -72,11 +82,7 @@ public class StartTests : GameTest
     {
         // A third game, whose icon is neither served nor bundled.
         string third = "<item><name>Game 3</name><link>http://127.0.0.1:47811/moregame/3</link><images>http://127.0.0.1:47811/moregame/3.png</images></item>";
-        using (Serve(Served.Replace("</moregame>", third + "</moregame>")))
-        {
-            Run("menu DeleteAllPlayerPref");
-            Start();
-        }
+        StartAfterClearing(Served.Replace("</moregame>", third + "</moregame>"));
         Assert.True(Logged("API load thanh cong!"));
         Assert.Equal("served-app-name", ManagerAds.Instance.AppInfor.name);
         Assert.Contains("served-app-name", File.ReadAllText(FileController.GetPath("AppInfor")));
@@ -92,11 +98,7 @@ public class StartTests : GameTest
         Assert.Null(shown.sprite);
 
         // An answer that is not the settings document falls back to the bundled one.
-        using (Serve("<html>Service unavailable</html>"))
-        {
-            Run("menu DeleteAllPlayerPref");
-            Start();
-        }
+        StartAfterClearing("<html>Service unavailable</html>");
         Assert.Equal("placeholder-app-name", ManagerAds.Instance.AppInfor.name);
     }
 
@@ -120,11 +122,7 @@ public class StartTests : GameTest
     {
         string xml = Served;
         int second = xml.LastIndexOf("<item>");
-        using (Serve(xml.Remove(second, xml.IndexOf("</moregame>") - second)))
-        {
-            Run("menu DeleteAllPlayerPref");
-            Start();
-        }
+        StartAfterClearing(xml.Remove(second, xml.IndexOf("</moregame>") - second));
         Assert.False(ManagerAds.Instance.UseMoreGame);
         ManagerAds.Instance.ShowMoregamne();
         Assert.True(MoreGame.Instance == null);
