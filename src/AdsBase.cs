@@ -13,8 +13,7 @@ public class AdsBase : MonoBehaviour
 			// returns a non-null instance.
 			if (_instanceOfAdsBase == null)
 			{
-				GameObject us = new GameObject("SankeSDK");
-				us.AddComponent<AdsBase>();
+				new GameObject("SankeSDK").AddComponent<AdsBase>();
 			}
 			return _instanceOfAdsBase;
 		}

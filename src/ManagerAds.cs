@@ -157,7 +157,6 @@ public class ManagerAds : AdsBase {
                 StartCoroutine(LoadDataAdsFromServer());
             } else {
                 print("Network not avaible");
-                AppInfor infor = FileController.ReadFile<AppInfor>(AppInforKey);
                 // The bundled ApiData is parsed only when either cached file is missing, so an
                 // existing cache survives offline starts.
                 if (FileController.ReadFile<AppInfor>(AppInforKey) == null || FileController.ReadFile<AdsInfor>(AdsInforKey) == null) {
@@ -308,8 +307,7 @@ public class ManagerAds : AdsBase {
 
             if (UseMoreGame) {
                 GameObject prefab = Resources.Load<GameObject>(MoreGameKey);
-                MoreGame temp = (Instantiate(prefab.gameObject, transform) as GameObject).GetComponent<MoreGame>();
-                temp.LoadMoreGame(Mores);
+                Instantiate(prefab, transform).GetComponent<MoreGame>().LoadMoreGame(Mores);
             }
 
             // The fields are set on the loaded prefab before it is instantiated, so the copy

@@ -60,8 +60,7 @@ public class MoreGame : MonoBehaviour
         // First call only creates the panel and shows nothing; a later call picks the games.
         if (Instance == null)
         {
-            GameObject go = Resources.Load<GameObject>("MoreGame").gameObject;
-            Instantiate(go, ManagerAds.Instance.transform);
+            Instantiate(Resources.Load<GameObject>("MoreGame"), ManagerAds.Instance.transform);
         }
         else
         {

@@ -531,7 +531,7 @@ public class Player : MonoBehaviour
                             // right of the exit.
                             ManagerController.Instance.InitBound(ManagerController.Instance.bound.TopBoundary,
                                 ManagerController.Instance.bound.BottomBoundary,
-                                MapController.Instance.GetBonusLevel("clouds_enter").transform.transform.position.x -
+                                MapController.Instance.GetBonusLevel("clouds_enter").transform.position.x -
                                 MapController.Instance._tileSize * 4,
                                 MapController.Instance.GetBonusLevel("clouds_exit").transform
                                     .position.x + MapController.Instance._tileSize * 18);
