@@ -145,8 +145,8 @@ public class ManagerAds : AdsBase {
 
         // The timestamp is written with DateTime.ToString and read back with Convert.ToDateTime,
         // both in the current culture.
-        string DetaTimeAffer = PlayerPrefs.GetString("DateTimeAffer");
-        if (DetaTimeAffer == string.Empty)//Lan dau chay game
+        string stamp = PlayerPrefs.GetString("DateTimeAffer");
+        if (stamp == string.Empty)//Lan dau chay game
         {
             Debug.Log("first init data");
             // The stamp is saved before any fetch, so a failed or offline fetch still waits for
@@ -165,16 +165,16 @@ public class ManagerAds : AdsBase {
                 Init();
             }
         } else {
-            DateTime ngayHienTai = Convert.ToDateTime(DetaTimeAffer);
-            DateTime DateTimeNow = DateTime.Now;
+            DateTime lastUpdate = Convert.ToDateTime(stamp);
+            DateTime now = DateTime.Now;
 
-            TimeSpan time = DateTimeNow - ngayHienTai;
+            TimeSpan time = now - lastUpdate;
 
             // Days counts whole days, so a refresh needs at least two. A stamp from Monday 10:00
             // read on Wednesday 09:59 gives Days = 1, and the cache is kept.
             if (time.Days > 1) {
                 Debug.Log("update API data");
-                PlayerPrefs.SetString("DateTimeAffer", DateTimeNow.ToString());
+                PlayerPrefs.SetString("DateTimeAffer", now.ToString());
                 IsNetworkAvaible = System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
                 if (IsNetworkAvaible) {
                     StartCoroutine(LoadDataAdsFromServer());

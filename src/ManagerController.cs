@@ -100,10 +100,10 @@ public class ManagerController : MonoBehaviour
         Score += add;
         if (Score >= 1000)
         {
-            var a = Score/1000;
+            var coins = Score/1000;
             Score = Score%1000;
-            AddCoin(a);
-            NotificationManager.ShowMessage(a + " coin from score");
+            AddCoin(coins);
+            NotificationManager.ShowMessage(coins + " coin from score");
         }
         PageManager.Instance.GamePage.ScoreView.text = Score.ToString();
         PlayerPrefs.SetInt("Score",Score);

@@ -12,10 +12,10 @@ public class ReadWriteFile
 
         try
         {
-            BinaryFormatter ber = new BinaryFormatter();
+            BinaryFormatter formatter = new BinaryFormatter();
             using (FileStream file = File.Create(Application.persistentDataPath + "/" + fileName + defaultExtention))
             {
-                ber.Serialize(file, data);
+                formatter.Serialize(file, data);
                 file.Close();
             }
         }
@@ -32,10 +32,10 @@ public class ReadWriteFile
         if (File.Exists(Application.persistentDataPath + "/" + fileName + defaultExtention))
         {
             T info;
-            BinaryFormatter ber = new BinaryFormatter();
+            BinaryFormatter formatter = new BinaryFormatter();
             using (FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + defaultExtention, FileMode.Open))
             {
-                info = (T)ber.Deserialize(file);
+                info = (T)formatter.Deserialize(file);
                 file.Close();
             }
             return info;

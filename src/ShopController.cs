@@ -30,9 +30,9 @@ public class ShopController : MonoBehaviour
 
     private void Start()
     {
-        foreach (Transform transform in Contain)
+        foreach (Transform item in Contain)
         {
-            transform.GetComponent<ShopItem>().InitItem();
+            item.GetComponent<ShopItem>().InitItem();
         }
     }
 
@@ -57,16 +57,16 @@ public class ShopController : MonoBehaviour
         rectTransform.DOAnchorPos(Vector2.zero, 0.2f).SetUpdate(true);
         _callBack = callBack;
         gameObject.SetActive(true);
-        var num = 0;
-        foreach (RectTransform rectTransform2 in this.Contain)
+        var index = 0;
+        foreach (RectTransform row in Contain)
         {
-            rectTransform2.sizeDelta = new Vector2(rectTransform2.sizeDelta.x, 0f);
+            row.sizeDelta = new Vector2(row.sizeDelta.x, 0f);
             // Each row collapses to zero height, then grows to 500 in turn: row n starts at 0.2 +
             // 0.1n seconds, so the third row starts at 0.4 s, after the 0.2 s slide.
-            rectTransform2.DOSizeDelta(new Vector2(rectTransform2.sizeDelta.x, 500f), 0.3f)
-                .SetDelay(num * 0.1f + 0.2f)
+            row.DOSizeDelta(new Vector2(row.sizeDelta.x, 500f), 0.3f)
+                .SetDelay(index * 0.1f + 0.2f)
                 .SetUpdate(true);
-            num++;
+            index++;
         }
     }
 
