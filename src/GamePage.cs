@@ -40,11 +40,10 @@ public class GamePage : PageBase
         CurrentPopup = popup;
         popup.GetComponent<CanvasGroup>().alpha = 0;
         popup.GetComponent<CanvasGroup>().DOFade(1, 0.5f).SetUpdate(true);
-        Vector2 ap = Vector2.zero;
         popup.anchoredPosition = _outPos;
         popup.eulerAngles = new Vector3(0, 0, -60);
         popup.gameObject.SetActive(true);
-        popup.DOAnchorPos(ap, 0.5f).SetEase(Ease.OutBack).SetUpdate(true);
+        popup.DOAnchorPos(Vector2.zero, 0.5f).SetEase(Ease.OutBack).SetUpdate(true);
         popup.transform.DORotate(Vector3.zero, 0.5f, RotateMode.Fast).SetEase(Ease.OutBack).SetUpdate(true)
             .OnComplete(() =>
             {

@@ -215,15 +215,15 @@ public class MapController : MonoBehaviour {
 		// A missing "Maps/levelN" asset makes Resources.Load return null, and reading .text then
 		// throws.
 		var text = Resources.Load<TextAsset> ("Maps/" + level).text;
-		var n = JSON.Parse (text);
+		var map = JSON.Parse (text);
 
-		_mapInfor.NumRow = n ["height"].AsInt;
-		_mapInfor.NumCol = n ["width"].AsInt;
+		_mapInfor.NumRow = map ["height"].AsInt;
+		_mapInfor.NumCol = map ["width"].AsInt;
 
-		var allLayers = n ["layers"].AsArray;
+		var allLayers = map ["layers"].AsArray;
 
 		// Only the first tileset is read, so all tile numbers in the layers must refer to it.
-		var tile = n ["tilesets"] [0] ["image"].Value.Replace (".png", string.Empty);
+		var tile = map ["tilesets"] [0] ["image"].Value.Replace (".png", string.Empty);
 		print ("Tile: " + tile);
 		LoadSprites (tile);
 
